@@ -24,9 +24,7 @@ public class AvatarRowObject : MonoBehaviour
     public void SetData(int profilePicId, int price)
     {
         this.profilePicId = profilePicId;
-        // Assigns the field directly, skipping the Price setter, so txtPrice is not updated by
-        // SetData.
-        this.price = price;
+        this.Price = price;
         // profilePicId indexes spriteAvatarList directly and must be a valid index.
         imgAvatar.sprite = UIManager.Instance.spriteAvatarList[profilePicId];
         imgCoinIcon.sprite = UIManager.Instance.CoinIconSprite;

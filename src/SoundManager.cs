@@ -7,6 +7,7 @@ public class SoundManager : MonoBehaviour
     public AudioSource audioTurnNotification;
     public AudioSource audioOpenCard;
     public AudioSource audioCardShuffle;
+    public AudioSource audioWinner;
 
     /// <summary>
     /// Both start enabled and are kept only in memory, so settings go back to on at every launch.
@@ -46,12 +47,9 @@ public class SoundManager : MonoBehaviour
         if (SoundEnable) audioCardShuffle.Play();
     }
 
-    /// <summary>
-    /// Deliberately empty; calling it plays nothing.
-    /// </summary>
     public void PlayWinnerAudio()
     {
-
+        if (SoundEnable) audioWinner.Play();
     }
 
     /// <summary>

@@ -20,9 +20,9 @@ public class Utility : Singleton<Utility>
 	/// The start position is read once, at call time, so later moves of obj by other code do not
 	/// change the path.
 	/// </summary>
-	public void MoveObject(Transform obj, Vector3 toPos, float time)
+	public void MoveObject(Transform obj, Vector3 targetPositionCoordinates, float time)
 	{
-		StartCoroutine(MoveObjectSmoothly(obj, obj.position, toPos, time));
+		StartCoroutine(MoveObjectSmoothly(obj, obj.position, targetPositionCoordinates, time));
 	}
 
 	#endregion

@@ -101,4 +101,64 @@ namespace Constants
         /// </summary>
         public static float SafeTime = 0.05f;
     }
+
+    /// <summary>
+    /// The game server; here the stand-in server in stubs/server on this machine.
+    /// </summary>
+    public class ServerDetail
+    {
+        public const string BaseURL = "http://localhost:3700";
+    }
+
+    public class APIUrl
+    {
+        public const string PreCheck = "/api/preCheck";
+    }
+
+    /// <summary>
+    /// The IP lookup service (answers status, query, lat, lon); on this machine the stand-in
+    /// server answers it.
+    /// </summary>
+    public class ThirdPartyURL
+    {
+        public const string APIURL = ServerDetail.BaseURL + "/json";
+    }
+
+    /// <summary>
+    /// Key names of the remembered login.
+    /// </summary>
+    public class PlayerPrefs
+    {
+        public const string IsManualLoggedIn = "IsManualLoggedIn";
+        public const string Username = "Username";
+        public const string Password = "Password";
+        public const string IsFBLoggedIn = "IsFBLoggedIn";
+        public const string IsGuestLoggedIn = "IsGuestLoggedIn";
+    }
+
+    public class Message
+    {
+        public const string PleaseWait = "Please wait...";
+        public const string FeatureNotAvailable = "This feature is not available yet.";
+        public const string UsernameLengthCanNotBeNull = "Please enter a username.";
+        public const string EmailMobileLengthCanNotBeNull = "Please enter an email or mobile number.";
+        public const string MobileInvalidLength = "The mobile number must have 10 digits.";
+        public const string EmailInvalid = "Please enter a valid email address.";
+        public const string PasswordInvalidLength = "The password must have at least 6 characters.";
+    }
+
+    public class StoreAppLinks
+    {
+        public const string googlePlayStoreLink = "https://play.google.com/store";
+    }
+
+    /// <summary>
+    /// Popup button titles.
+    /// </summary>
+    public class Text
+    {
+        public const string Yes = "Yes";
+        public const string No = "No";
+        public const string Ok = "Ok";
+    }
 }
