@@ -12,6 +12,9 @@ using UnityEngine.UI;
 /// </summary>
 public class Commands
 {
+	/// <summary>Tap handlers whose names do not start with "On".</summary>
+	static readonly string[] Handlers = { "SeeCardEvent", "OpenGiftPanel", "SetAsCurrentDealer", "SetAsCurrentAvatar", "SendGift", "UpdateChips", "ClosePanel" };
+
 	readonly TextWriter output;
 	readonly Func<float> frame;
 
@@ -137,7 +140,7 @@ public class Commands
 			else if (c is MonoBehaviour && c.GetType().Assembly == typeof(UIManager).Assembly && c.GetType().Namespace == null && !(c is SampleWebView))
 			{
 				string[] handlers = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
-					.Where(m => m.ReturnType == typeof(void) && !m.IsSpecialName && m.GetParameters().Length <= 1).Select(m => m.Name).ToArray();
+					.Where(m => m.GetParameters().Length <= 1 && (m.Name.StartsWith("On") || Handlers.Contains(m.Name))).Select(m => m.Name).ToArray();
 				shown.Add("{" + c.GetType().Name + (handlers.Length > 0 ? ": " + string.Join(" ", handlers) : "") + "}");
 			}
 		}

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using TMPro.Examples;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -47,7 +48,13 @@ public static class Scene
 		return image;
 	}
 
-	static Button Btn(string name, Transform parent, bool active = true) { return Add<Button>(name, parent, active); }
+	/// <summary>A button, with the handler the scene's persistent listener calls.</summary>
+	static Button Btn(string name, Transform parent, UnityAction onClick = null, bool active = true)
+	{
+		Button button = Add<Button>(name, parent, active);
+		if (onClick != null) button.onClick.AddPersistentListener(onClick);
+		return button;
+	}
 
 	static Sprite Sprite(string name) { return new Sprite { name = name }; }
 
@@ -111,7 +118,7 @@ public static class Scene
 		sound.audioWinner = Add<AudioSource>("Winner", sound.transform);
 
 		ui.loadingPanel = Add<LoadingPanel>("LoadingPanel", canvas, false);
-		ui.loadingPanel.imgLoadingBarFill = Img("LoadingBarFill", ui.loadingPanel.transform);
+		ui.loadingPanel.imgLoadingBarFill = Img("LoadingBarFill", ui.loadingPanel.transform, Sprite("LoadingBar"));
 		ui.loadingPanel.txtLoadingValue = Txt("LoadingValue", ui.loadingPanel.transform);
 
 		ui.loginPanel = Add<LoginPanel>("LoginPanel", canvas, false);
@@ -227,10 +234,10 @@ public static class Scene
 		lobby.txtChips = Txt("Chips", chipsBar.transform);
 		lobby.txtCurrentAppVersion = Txt("AppVersion", t);
 		lobby.imgLobbyProfilePicture = Img("ProfilePicture", t);
-		lobby.btnBuyChips = Btn("BuyChips", t);
-		lobby.btnCashHistory = Btn("CashHistory", t);
-		lobby.btnGameHistory = Btn("GameHistory", t);
-		lobby.btnRequestCash = Btn("RequestCash", t);
+		lobby.btnBuyChips = Btn("BuyChips", t, lobby.OnBuyChipsButtonTap);
+		lobby.btnCashHistory = Btn("CashHistory", t, lobby.OnCashHistoryButtonTap);
+		lobby.btnGameHistory = Btn("GameHistory", t, lobby.OnGameHistoryButtonTap);
+		lobby.btnRequestCash = Btn("RequestCash", t, lobby.OnRequestCashButtonTap);
 
 		lobby.tableSelectionPanel = Add<TableSelectionPanel>("TableSelectionPanel", t, false);
 		lobby.tableSelectionPanel.transParent = Obj("Tables", lobby.tableSelectionPanel.transform).transform;
@@ -253,13 +260,13 @@ public static class Scene
 		game.transformDealerTipBox = Obj("DealerTipBox", t).transform;
 		game.txtDealerMessage = BoxedTxt("DealerMessage", t);
 		game.transformTableCardDeck = Obj("CardDeck", t).transform;
-		game.panelTableAmount = Img("TableAmount", t);
+		game.panelTableAmount = Img("TableAmount", t, Sprite("TableAmount"));
 		game.transformTablePotAmount = Obj("TablePotAmount", game.panelTableAmount.transform).transform;
 		game.txtPotAmount = BoxedTxt("PotAmount", game.panelTableAmount.transform, true);
 		game.imgPotAmountChipsIcon = Img("PotChipsIcon", game.txtPotAmount.transform.parent);
 		game.txtNotificationMessage = BoxedTxt("NotificationMessage", t);
-		game.btnSeeCards = Btn("SeeCards", t);
-		game.btnTip = Btn("Tip", t);
+		game.btnSeeCards = Btn("SeeCards", t, game.SeeCardEvent, false);
+		game.btnTip = Btn("Tip", t, game.OnTipButtonTap);
 
 		for (int i = 0; i < 5; i++)
 		{
@@ -273,14 +280,14 @@ public static class Scene
 		game.betPanel = Add<BetPanel>("BetPanel", t, false);
 		game.panelBet = game.betPanel.gameObject;
 		Transform b = game.betPanel.transform;
-		game.betPanel.btnPack = Btn("Pack", b);
-		game.betPanel.btnShow = Btn("Show", b);
-		game.betPanel.btnSideShow = Btn("SideShow", b);
-		game.betPanel.btnBlind = Btn("Blind", b);
-		game.betPanel.btnChaal = Btn("Chaal", b);
-		game.betPanel.btnMinusChaal = Btn("MinusChaal", b);
+		game.betPanel.btnPack = Btn("Pack", b, game.betPanel.OnPackButtonTap);
+		game.betPanel.btnShow = Btn("Show", b, game.betPanel.OnShowButtonTap);
+		game.betPanel.btnSideShow = Btn("SideShow", b, game.betPanel.OnSideShowButtonTap);
+		game.betPanel.btnBlind = Btn("Blind", b, game.betPanel.OnBlindButtonTap);
+		game.betPanel.btnChaal = Btn("Chaal", b, game.betPanel.OnChaalButtonTap);
+		game.betPanel.btnMinusChaal = Btn("MinusChaal", b, game.betPanel.OnMinusButtonTap);
 		game.betPanel.txtChaalValue = Txt("ChaalValue", b);
-		game.betPanel.btnPlusChaal = Btn("PlusChaal", b);
+		game.betPanel.btnPlusChaal = Btn("PlusChaal", b, game.betPanel.OnPlusButtonTap);
 
 		game.tableInfoPanel = Add<TableInfoPanel>("TableInfoPanel", t, false);
 		game.tableInfoPanel.txtBootAmount = Txt("BootAmount", game.tableInfoPanel.transform);
@@ -296,7 +303,7 @@ public static class Scene
 		row.imgCoinIcon = Img("CoinIcon", row.transform);
 		game.dealerSelectionPanel.prefabDealerPanel = row.gameObject;
 
-		game.panelBackMenu = Img("BackMenu", t, null, false);
+		game.panelBackMenu = Img("BackMenu", t, Sprite("BackMenu"), false);
 		return game;
 	}
 
@@ -308,10 +315,10 @@ public static class Scene
 		player.txtName = Txt("Name", t);
 		player.txtPlayerChips = Txt("Chips", t);
 		player.txtPlayerLastAction = BoxedTxt("LastAction", t);
-		player.imgPlayerTurnTimer = Img("TurnTimer", Obj("TurnTimerBox", t).transform);
-		player.iconDealer = Img("DealerIcon", t);
-		player.animationWinner = Img("Winner", t);
-		player.imgGift = Img("Gift", t);
+		player.imgPlayerTurnTimer = Img("TurnTimer", Obj("TurnTimerBox", t, false).transform, Sprite("TurnTimer"), false);
+		player.iconDealer = Img("DealerIcon", t, Sprite("DealerIcon"), false);
+		player.animationWinner = Img("Winner", t, Sprite("WinnerAnimation"), false);
+		player.imgGift = Img("Gift", t, Sprite("GiftIcon"));
 		player.transformCardContainer = Obj("Cards", Obj("CardBox", t).transform).transform;
 		player.transformOpenCardContainer = Obj("OpenCards", Obj("OpenCardBox", t).transform).transform;
 		for (int i = 0; i < 3; i++)

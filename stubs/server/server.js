@@ -363,6 +363,7 @@ farm.on('connection', (socket) => {
     if (room.round.players.every((x) => x.seen)) {
       farm.to(room.id).emit('OnAllCardSeen', { players: room.round.players.map((x) => ({ playerId: x.id, cards: x.cards })) });
     }
+    if (room.round.players[room.round.turn] === r && !room.round.sideShow) setImmediate(() => sendTurn(room)); // the seen player's stakes
     return ok({ playerId: r.id, cards: r.cards });
   });
 
