@@ -471,6 +471,11 @@ public class GamePanel : MonoBehaviour
 				MyExtension.Open(betPanel.btnShow);
 			}
 
+			if (turnPlayerResponse.enableSideShowButton)
+			{
+				MyExtension.Open(betPanel.btnSideShow);
+			}
+
 			print("enableBlindButton: " + turnPlayerResponse.enableBlindButton);
 
 			// Blind and chaal are mutually exclusive, and exactly one of the two is shown.

@@ -112,7 +112,7 @@ public static class Game
 
 	public static TeenPattiPlayer Seat(int i) { return Table.playerPanel[i].teenPattiPlayer; }
 
-	public static string Sprite(Image image) { return image.sprite == null ? null : image.sprite.name; }
+	public static string Sprite(Image image) { return image.sprite == null ? "" : image.sprite.name; }
 }
 
 /// <summary>Another player at the table, on its own Socket.IO connections.</summary>
@@ -147,8 +147,8 @@ public class Bot : IDisposable
 
 	public JObject Ask(string name, object extra = null)
 	{
-		JObject body = JObject.FromObject(new { playerId = Id, roomId = RoomId });
-		if (extra != null) body.Merge(JObject.FromObject(extra));
+		Dictionary<string, object> body = new Dictionary<string, object> { { "playerId", Id }, { "roomId", RoomId } };
+		if (extra != null) foreach (PropertyInfo p in extra.GetType().GetProperties()) body[p.Name] = p.GetValue(extra);
 		return Ask(farm, name, body);
 	}
 
