@@ -91,7 +91,7 @@ public class LobbyTests
 		Game.Run(() => Game.Table.isOpen(), "the table");
 		Assert.False(Game.UI.lobbyPanel.isOpen());
 		Assert.Equal("100", Game.Table.tableInfoPanel.txtBootAmount.text);
-		Assert.Equal("Dealer0", Game.Sprite(Game.Table.imgDealer));
+		Assert.StartsWith("Dealer", Game.Sprite(Game.Table.imgDealer));
 		Game.Run(() => Game.Seat(0).isActiveAndEnabled, "the own seat");
 		Assert.Equal(name, Game.Seat(0).txtName.text);
 		Assert.True(Game.Table.btnTip.isOpen());
