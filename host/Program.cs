@@ -14,11 +14,12 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		string scene = "game", device = Path.Combine(".devices", "device1");
-		int spawnType = 0, count = 12;
+		int[] benchmark = { 0, 12 };
+		int numbers = 0;
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--device") device = args[++i];
-			else if (scene == "benchmark" && int.TryParse(args[i], out int n)) { if (i == 1) spawnType = n; else count = n; }
+			else if (scene == "benchmark" && numbers < 2 && int.TryParse(args[i], out int n)) benchmark[numbers++] = n;
 			else scene = args[i];
 		}
 		Application.persistentDataPath = Path.GetFullPath(device);
@@ -28,7 +29,7 @@ public static class Program
 
 		if (scene == "admin") Scene.BuildAdmin();
 		else if (scene == "demo") Scene.BuildDemo();
-		else if (scene == "benchmark") Scene.BuildBenchmark(spawnType, count);
+		else if (scene == "benchmark") Scene.BuildBenchmark(benchmark[0], benchmark[1]);
 		else Scene.BuildGame();
 
 		BlockingCollection<string> commands = new BlockingCollection<string>();

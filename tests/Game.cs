@@ -60,11 +60,14 @@ public static class Game
 		for (float t = 0; t < seconds; t += Frame) Engine.Step(Frame);
 	}
 
-	public static string Message { get { return UI.GetType().GetField("messagePopupPanel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UI) is ConfirmationPopup p && p.isOpen() ? p.txtMessage.text : null; } }
+	/// <summary>One of UIManager's [SerializeField] utility panels.</summary>
+	static T UIField<T>(string field) { return (T)UI.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UI); }
 
-	public static ConfirmationPopup Popup(string field) { return (ConfirmationPopup)UI.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UI); }
+	public static ConfirmationPopup Popup(string field) { return UIField<ConfirmationPopup>(field); }
 
-	public static bool LoaderOpen { get { return ((Loader)UI.GetType().GetField("loader", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UI)).isOpen(); } }
+	public static string Message { get { ConfirmationPopup p = Popup("messagePopupPanel"); return p.isOpen() ? p.txtMessage.text : null; } }
+
+	public static bool LoaderOpen { get { return UIField<Loader>("loader").isOpen(); } }
 
 	public static void TapOk() { Popup("messagePopupPanel").btnOK.onClick.Invoke(); }
 

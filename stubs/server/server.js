@@ -312,7 +312,7 @@ farm.on('connection', (socket) => {
   const roomOf = (d) => rooms.get(d.roomId);
 
   socket.on('disconnect', () => {
-    for (const room of rooms.values()) if (socket.data.playerId) leave(room, socket.data.playerId, null);
+    if (socket.data.playerId) for (const room of rooms.values()) leave(room, socket.data.playerId, null);
   });
 
   on('JoinRoom', (d) => {
@@ -341,19 +341,14 @@ farm.on('connection', (socket) => {
     return ok();
   });
 
-  on('LeaveTable', (d) => {
+  const freeSeat = (message) => (d) => {
     const room = roomOf(d);
     if (!room) return fail('Unknown table.');
     leave(room, d.playerId, socket);
-    return ok('', 'Left the table');
-  });
-
-  on('StandUp', (d) => {
-    const room = roomOf(d);
-    if (!room) return fail('Unknown table.');
-    leave(room, d.playerId, socket);
-    return ok('', 'Stood up');
-  });
+    return ok('', message);
+  };
+  on('LeaveTable', freeSeat('Left the table'));
+  on('StandUp', freeSeat('Stood up'));
 
   on('SeeCard', (d) => {
     const room = roomOf(d), r = room && inRound(room, d.playerId);
@@ -419,25 +414,26 @@ farm.on('connection', (socket) => {
     return ok();
   });
 
-  const spend = (d, id, amount, done) => {
+  const spend = (d, id, amountOf, done) => {
     const room = roomOf(d), p = players.get(id);
     if (!room || !p || !room.seats.includes(id)) return fail('You are not at this table.');
+    const amount = amountOf(room);
     if (balance(room, p) < amount) return fail('Not enough balance.');
     pay(room, p, amount);
     done(room, p);
     return ok();
   };
 
-  on('TipToDealer', (d) => spend(d, d.playerId, roomOf(d) ? roomOf(d).bootAmount : 0, (room, p) => {
+  on('TipToDealer', (d) => spend(d, d.playerId, (room) => room.bootAmount, (room, p) => {
     farm.to(room.id).emit('OnTipToDealer', { playerId: p.id, tipAmount: room.bootAmount, playerChips: balance(room, p) });
   }));
 
-  on('ChangeDealer', (d) => spend(d, d.playerId, Number(d.dealerAmount) || 0, (room, p) => {
+  on('ChangeDealer', (d) => spend(d, d.playerId, () => Number(d.dealerAmount) || 0, (room, p) => {
     room.dealerPic = d.dealerPic;
     farm.to(room.id).emit('OnChangeDealer', { playerId: p.id, dealerPic: d.dealerPic, dealerAmount: Number(d.dealerAmount) || 0, playerChips: balance(room, p) });
   }));
 
-  on('GiftSend', (d) => spend(d, d.fromPlayerId, Number(d.giftAmount) || 0, (room, p) => {
+  on('GiftSend', (d) => spend(d, d.fromPlayerId, () => Number(d.giftAmount) || 0, (room, p) => {
     farm.to(room.id).emit('OnGiftSend', { fromPlayerId: p.id, toPlayerId: d.toPlayerId, fromPlayerChips: balance(room, p), giftId: d.giftId });
   }));
 });
