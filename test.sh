@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Builds and runs the tests against the stand-in server, which it starts and stops: first with
 # the pre-check settings that let the game go on, then once more blocking this machine's address
-# for the test that needs it.
+# for the test that needs it, and once with a failing IP lookup.
 set -euo pipefail
 cd "$(dirname "$0")"
 (cd stubs/server && npm ci --silent --no-audit --no-fund)
@@ -16,7 +16,10 @@ start() {
   echo "the stand-in server did not start"; cat /tmp/server-stand-in.log; exit 1
 }
 start CASH_PLAYERS=cashplayer MIN_VERSION=1.0 BLOCKED_IPS=
-dotnet test tests/Tests.csproj --no-build --filter "Server!=blocked"
+dotnet test tests/Tests.csproj --no-build --filter "Server!=blocked&Server!=lookupfail"
 stop
 start CASH_PLAYERS=cashplayer MIN_VERSION=1.0 BLOCKED_IPS=127.0.0.1
 dotnet test tests/Tests.csproj --no-build --filter "Server=blocked"
+stop
+start CASH_PLAYERS=cashplayer MIN_VERSION=1.0 BLOCKED_IPS= IP_LOOKUP_FAIL=1
+dotnet test tests/Tests.csproj --no-build --filter "Server=lookupfail"

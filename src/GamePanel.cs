@@ -336,6 +336,12 @@ public class GamePanel : MonoBehaviour
 			// rotation keeps being applied until ClearGamePanel runs on the next enable.
 			if (playerInfoResponse.id == UserManager.Instance.PlayerId)
 			{
+				// Seats shown while watching used the identity map, so they are cleared and laid out
+				// again in the rotated order.
+				if (!isOwnPlayerSeated)
+				{
+					ClearGamePanel();
+				}
 				isOwnPlayerSeated = true;
 				ownPlayerSeatIndex = playerInfoResponse.seatIndex;
 			}

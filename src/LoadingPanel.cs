@@ -28,9 +28,9 @@ public class LoadingPanel : MonoBehaviour
                 UserManager.Instance.IpAddress = apiCallResponse.query;
                 UserManager.Instance.Latitude = apiCallResponse.lat;
                 UserManager.Instance.Longitude = apiCallResponse.lon;
-                CallPreCheckAPI();
             } else {
             }
+            CallPreCheckAPI();
             this.APICallbackBool = true;
         });
     }

@@ -8,11 +8,11 @@ public static class MyExtension
 {
 	#region STRING
 	/// <summary>
-	/// Splits on single spaces, e.g. "big blind" gives "Big Blind ".
+	/// Splits on spaces, skipping empty words, e.g. "big blind" gives "Big Blind ".
 	/// </summary>
 	public static string ToPascalCase(this string str)
 	{
-		string[] words = str.Split(' ');
+		string[] words = str.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		string newString = string.Empty;
 
 		foreach (string item in words)

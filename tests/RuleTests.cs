@@ -41,9 +41,11 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void SeatsRotateSoTheOwnSeatIsFirstAndARepeatedListAddsOnlyNewcomers()
+	public void SeatsRotateSoTheOwnSeatIsFirstAfterWatchingAndARepeatedListAddsOnlyNewcomers()
 	{
 		OpenTable("me");
+		Game.Deliver(Table, "OnPlayerInfoListReceived", "OnPlayerInfoList", new { result = new[] { Info("a", 0), Info("b", 3) } });
+		Assert.Equal("a", Game.Seat(0).PlayerId);
 		Game.Deliver(Table, "OnPlayerInfoListReceived", "OnPlayerInfoList", new { result = new[] { Info("a", 0), Info("me", 2), Info("b", 3) } });
 		Assert.Equal("me", Game.Seat(0).PlayerId);
 		Assert.Equal("b", Game.Seat(1).PlayerId);

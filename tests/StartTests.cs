@@ -47,4 +47,13 @@ public class StartTests
 		Game.Wait(Game.Frame);
 		Assert.True(Engine.HasQuit);
 	}
+
+	[Fact]
+	[Trait("Server", "lookupfail")]
+	public void AFailedAddressLookupStillRunsThePreCheckAndOpensLogin()
+	{
+		Game.Start();
+		Assert.True(string.IsNullOrEmpty(UserManager.Instance.IpAddress));
+		Assert.Null(Game.Message);
+	}
 }

@@ -6,6 +6,7 @@
 //   CASH_PLAYERS  comma-separated usernames that are cash players
 //   MIN_VERSION   the oldest app version accepted by the pre-check (e.g. 1.0)
 //   BLOCKED_IPS   comma-separated IP addresses the pre-check blocks
+//   IP_LOOKUP_FAIL  when set, the IP lookup answers with a fail status
 const http = require('http');
 const { Server } = require('socket.io');
 
@@ -48,7 +49,9 @@ const httpServer = http.createServer((req, res) => {
   const url = new URL(req.url, 'http://localhost');
   const send = (type, body) => { res.writeHead(200, { 'Content-Type': type }); res.end(body); };
   const history = url.pathname.match(/^\/game\/(cashHistory|gameHistory)\/(.*)$/);
-  if (req.method === 'GET' && url.pathname === '/json') {
+  if (req.method === 'GET' && url.pathname === '/json' && process.env.IP_LOOKUP_FAIL) {
+    send('application/json', JSON.stringify({ status: 'fail', message: 'lookup failed' }));
+  } else if (req.method === 'GET' && url.pathname === '/json') {
     send('application/json', JSON.stringify({ status: 'success', query: req.socket.remoteAddress.replace(/^::ffff:/, ''), lat: 0, lon: 0 }));
   } else if (req.method === 'POST' && url.pathname === '/api/preCheck') {
     let body = '';
