@@ -15,6 +15,7 @@ const list = (name) => (process.env[name] || '').split(',').map((s) => s.trim())
 const CASH_PLAYERS = list('CASH_PLAYERS');
 const BLOCKED_IPS = list('BLOCKED_IPS');
 const MIN_VERSION = process.env.MIN_VERSION || '0';
+const IP_LOOKUP_FAIL = Boolean(process.env.IP_LOOKUP_FAIL);
 const START_CHIPS = 10000, START_CASH = 1000, SEATS = 5, START_WAIT = 3, RESET_WAIT = 3, TURN_TIME = 30;
 const RANKS = '23456789TJQKA';
 
@@ -49,10 +50,8 @@ const httpServer = http.createServer((req, res) => {
   const url = new URL(req.url, 'http://localhost');
   const send = (type, body) => { res.writeHead(200, { 'Content-Type': type }); res.end(body); };
   const history = url.pathname.match(/^\/game\/(cashHistory|gameHistory)\/(.*)$/);
-  if (req.method === 'GET' && url.pathname === '/json' && process.env.IP_LOOKUP_FAIL) {
-    send('application/json', JSON.stringify({ status: 'fail', message: 'lookup failed' }));
-  } else if (req.method === 'GET' && url.pathname === '/json') {
-    send('application/json', JSON.stringify({ status: 'success', query: req.socket.remoteAddress.replace(/^::ffff:/, ''), lat: 0, lon: 0 }));
+  if (req.method === 'GET' && url.pathname === '/json') {
+    send('application/json', JSON.stringify(IP_LOOKUP_FAIL ? { status: 'fail', message: 'lookup failed' } : { status: 'success', query: req.socket.remoteAddress.replace(/^::ffff:/, ''), lat: 0, lon: 0 }));
   } else if (req.method === 'POST' && url.pathname === '/api/preCheck') {
     let body = '';
     req.on('data', (d) => { body += d; });
