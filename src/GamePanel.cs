@@ -13,39 +13,39 @@ using UnityEngine.UI;
 /// </summary>
 public class GamePanel : MonoBehaviour
 {
-	[HeaderAttribute("Panel")]
+	[Header("Panel")]
 	public Image panelBackMenu;
 	public DealerSelectionPanel dealerSelectionPanel;
 
-	[HeaderAttribute("Text")]
+	[Header("Text")]
 	public Text txtPotAmount;
 	public Text txtNotificationMessage;
 	public Text txtDealerMessage;
 
-	[HeaderAttribute("Buttons")]
+	[Header("Buttons")]
 	public Button btnSeeCards;
 	public Button btnTip;
 
-	[HeaderAttribute("Panels")]
+	[Header("Panels")]
 	public Image panelTableAmount;
 	public GameObject panelBet;
 	public BetPanel betPanel;
 	public TableInfoPanel tableInfoPanel;
 
-	[HeaderAttribute("Transform")]
+	[Header("Transform")]
 	public Transform transformGamePanel;
 	public Transform transformTableCardDeck;
 	public Transform transformTablePotAmount;
 	public Transform transformDealerTipBox;
 
-	[HeaderAttribute("Images")]
+	[Header("Images")]
 	public Image imgPotAmountChipsIcon;
 	public Image imgDealer;
 
-	[HeaderAttribute("Teen Patti Player")]
+	[Header("Teen Patti Player")]
 	public List<PlayerPanel> playerPanel = new List<PlayerPanel>();
 
-	[HeaderAttribute("Private")]
+	[Header("Private")]
 	public int ownPlayerSeatIndex;
 	public bool isOwnPlayerSeated;
 	/// <summary>
@@ -107,7 +107,7 @@ public class GamePanel : MonoBehaviour
 
 	public void OnSettingButtonTap()
 	{
-		UIManager.Instance.DisplayMessagePanel(Constants.Message.FeatureNotAvailable, null);
+		UIManager.Instance.DisplayMessagePanel(Constants.Message.FeatureNotAvailable);
 	}
 
 	public void OnInfoButtonTap()
@@ -122,7 +122,7 @@ public class GamePanel : MonoBehaviour
 
 	public void OnMessageButtonTap()
 	{
-		UIManager.Instance.DisplayMessagePanel(Constants.Message.FeatureNotAvailable, null);
+		UIManager.Instance.DisplayMessagePanel(Constants.Message.FeatureNotAvailable);
 	}
 
 	public void OnCloseButtonTap()
@@ -152,19 +152,19 @@ public class GamePanel : MonoBehaviour
 			}
 			else
 			{
-				UIManager.Instance.DisplayMessagePanel(eventResponse.message, null);
+				UIManager.Instance.DisplayMessagePanel(eventResponse.message);
 			}
 		});
 	}
 
 	public void OnStandUpButtonTap()
 	{
-		UIManager.Instance.DisplayMessagePanel(Constants.Message.FeatureNotAvailable, null);
+		UIManager.Instance.DisplayMessagePanel(Constants.Message.FeatureNotAvailable);
 	}
 
 	public void OnStandUpNextRoundButtonTap()
 	{
-		UIManager.Instance.DisplayMessagePanel(Constants.Message.FeatureNotAvailable, null);
+		UIManager.Instance.DisplayMessagePanel(Constants.Message.FeatureNotAvailable);
 	}
 
 	/// <summary>
@@ -193,7 +193,7 @@ public class GamePanel : MonoBehaviour
 			else
 			{
 				MyExtension.Open(btnSeeCards);
-				UIManager.Instance.DisplayMessagePanel(eventResponse.message, null);
+				UIManager.Instance.DisplayMessagePanel(eventResponse.message);
 			}
 		});
 	}
@@ -215,7 +215,7 @@ public class GamePanel : MonoBehaviour
 			}
 			else
 			{
-				UIManager.Instance.DisplayMessagePanel(eventResponse.message, null);
+				UIManager.Instance.DisplayMessagePanel(eventResponse.message);
 			}
 		});
 
@@ -646,7 +646,7 @@ public class GamePanel : MonoBehaviour
 
 	private void OnSideShowActionNotificationReceived(Socket socket, Packet packet, params object[] arg)
 	{
-		print("OnSideShowWinnerNotificationReceived: " + packet.ToString());
+		print("OnSideShowActionNotificationReceived: " + packet.ToString());
 		JSONArray jsonArray = new JSONArray(packet.ToString());
 		SideShowActionNotificationResponse sideShowActionNotificationResponse = JsonUtility.FromJson<SideShowActionNotificationResponse>(jsonArray.getString(jsonArray.length() - 1));
 
@@ -740,33 +740,33 @@ public class GamePanel : MonoBehaviour
 		print("OnSideShowRequestReceived: " + packet.ToString());
 
 		JSONArray jsonArray = new JSONArray(packet.ToString());
-		SideShowRequestResponse playerActionResponse = JsonUtility.FromJson<SideShowRequestResponse>(jsonArray.getString(jsonArray.length() - 1));
+		SideShowRequestResponse sideShowRequestResponse = JsonUtility.FromJson<SideShowRequestResponse>(jsonArray.getString(jsonArray.length() - 1));
 
 		// Only the targeted player is asked to confirm. Both choices answer the server with the
 		// original from and to ids, and the flag is true for accept and false for deny.
-		if (UserManager.Instance.PlayerId == playerActionResponse.toPlayerId)
+		if (UserManager.Instance.PlayerId == sideShowRequestResponse.toPlayerId)
 		{
-			UIManager.Instance.DisplayConfirmationPanel("Side show request from " + GetTeenPattiPlayerObject(playerActionResponse.fromPlayerId).PlayerName, "Accept", "Denied", delegate
+			UIManager.Instance.DisplayConfirmationPanel("Side show request from " + GetTeenPattiPlayerObject(sideShowRequestResponse.fromPlayerId).PlayerName, "Accept", "Denied", delegate
 			{
-				APIManager.Instance.SideShowResponse(playerActionResponse.fromPlayerId, playerActionResponse.toPlayerId, true, delegate (Socket eventSocket, Packet eventPacket, object[] eventArg)
+				APIManager.Instance.SideShowResponse(sideShowRequestResponse.fromPlayerId, sideShowRequestResponse.toPlayerId, true, delegate (Socket eventSocket, Packet eventPacket, object[] eventArg)
 				{
 					print("SideShowResponse: " + eventPacket.ToString());
 				});
 			}, delegate
 			{
-				APIManager.Instance.SideShowResponse(playerActionResponse.fromPlayerId, playerActionResponse.toPlayerId, false, delegate (Socket eventSocket, Packet eventPacket, object[] eventArg)
+				APIManager.Instance.SideShowResponse(sideShowRequestResponse.fromPlayerId, sideShowRequestResponse.toPlayerId, false, delegate (Socket eventSocket, Packet eventPacket, object[] eventArg)
 				{
 					print("SideShowResponse: " + eventPacket.ToString());
 				});
 			});
 		}
-		else if (UserManager.Instance.PlayerId == playerActionResponse.fromPlayerId)
+		else if (UserManager.Instance.PlayerId == sideShowRequestResponse.fromPlayerId)
 		{
-			NotificationMessage = "You have send sideshow request to " + GetTeenPattiPlayerObject(playerActionResponse.toPlayerId).PlayerName;
+			NotificationMessage = "You have send sideshow request to " + GetTeenPattiPlayerObject(sideShowRequestResponse.toPlayerId).PlayerName;
 		}
 		else
 		{
-            NotificationMessage = GetTeenPattiPlayerObject(playerActionResponse.fromPlayerId).PlayerName + " player has send sideshow request to "  + GetTeenPattiPlayerObject(playerActionResponse.toPlayerId).PlayerName;
+            NotificationMessage = GetTeenPattiPlayerObject(sideShowRequestResponse.fromPlayerId).PlayerName + " player has send sideshow request to "  + GetTeenPattiPlayerObject(sideShowRequestResponse.toPlayerId).PlayerName;
 		}
 	}
 
@@ -1048,7 +1048,7 @@ public class GamePanel : MonoBehaviour
 				// is not clipped or moved along with the player panel during its flight.
 				chipObject.transform.SetParent(transformGamePanel, true);
 
-				Singleton<Utility>.Instance.MoveObject(chipObject.transform, targetPositionCoordinates: transformTablePotAmount.transform.position, time: time);
+				Utility.Instance.MoveObject(chipObject.transform, targetPositionCoordinates: transformTablePotAmount.transform.position, time: time);
 
 				Destroy(chipObject, time + Constants.AnimationTiming.SafeTime);
 			}
@@ -1075,7 +1075,7 @@ public class GamePanel : MonoBehaviour
 			chipObject.GetComponentInChildren<Text>().text = playerActionResponse.betAmount.ToString();
 			chipObject.transform.SetParent(transformGamePanel, true);
 
-			Singleton<Utility>.Instance.MoveObject(chipObject.transform, targetPositionCoordinates: transformTablePotAmount.transform.position, time: time);
+			Utility.Instance.MoveObject(chipObject.transform, targetPositionCoordinates: transformTablePotAmount.transform.position, time: time);
 
 			Destroy(chipObject, time + Constants.AnimationTiming.SafeTime);
 		}
@@ -1086,7 +1086,7 @@ public class GamePanel : MonoBehaviour
 		PotAmount = playerActionResponse.potAmount;
 	}
 
-	private IEnumerator PotToPlayerRevertChipsTransfer(RevertChipsResponse RevertChipsResponse, TeenPattiPlayer teenPattiPlayer, float time)
+	private IEnumerator PotToPlayerRevertChipsTransfer(RevertChipsResponse revertChipsResponse, TeenPattiPlayer teenPattiPlayer, float time)
 	{
 		if (teenPattiPlayer != null)
 		{
@@ -1095,19 +1095,19 @@ public class GamePanel : MonoBehaviour
 			GameObject chipObject = Instantiate(PrefabManager.Instance.BetChips, transformTablePotAmount, false);
 
 			chipObject.transform.localPosition = Vector3.zero;
-			chipObject.GetComponentInChildren<Text>().text = RevertChipsResponse.revertChips.ToString();
+			chipObject.GetComponentInChildren<Text>().text = revertChipsResponse.revertChips.ToString();
 			// The target is the chip label's own position, so the chip travels from the pot to the
 			// player.
 			chipObject.transform.SetParent(teenPattiPlayer.txtPlayerChips.transform, true);
 
-			Singleton<Utility>.Instance.MoveObject(chipObject.transform, targetPositionCoordinates: teenPattiPlayer.txtPlayerChips.transform.position, time: time);
+			Utility.Instance.MoveObject(chipObject.transform, targetPositionCoordinates: teenPattiPlayer.txtPlayerChips.transform.position, time: time);
 
 			Destroy(chipObject, time + Constants.AnimationTiming.SafeTime);
 		}
 
 		yield return new WaitForSeconds(time);
 
-		teenPattiPlayer.PlayerChips = RevertChipsResponse.playerChips;
+		teenPattiPlayer.PlayerChips = revertChipsResponse.playerChips;
 	}
 
 	private IEnumerator PlayerToDealerChipsTransfer(TipToDealerResponse tipToDealerResponse, TeenPattiPlayer teenPattiPlayer, float time)
@@ -1124,7 +1124,7 @@ public class GamePanel : MonoBehaviour
 			chipObject.GetComponentInChildren<Text>().text = tipToDealerResponse.tipAmount.ToString();
 			chipObject.transform.SetParent(transformDealerTipBox, true);
 
-			Singleton<Utility>.Instance.MoveObject(chipObject.transform, targetPositionCoordinates: transformDealerTipBox.position, time: time);
+			Utility.Instance.MoveObject(chipObject.transform, targetPositionCoordinates: transformDealerTipBox.position, time: time);
 
 			Destroy(chipObject, time + Constants.AnimationTiming.SafeTime);
 		}
@@ -1133,7 +1133,7 @@ public class GamePanel : MonoBehaviour
 		yield return new WaitForSeconds(0);
 	}
 
-	private IEnumerator PotToPlayerWinnerChipsTransfer(GameFinishResponse.WinnerPlayer WinnerPlayer, TeenPattiPlayer teenPattiPlayer, float time)
+	private IEnumerator PotToPlayerWinnerChipsTransfer(GameFinishResponse.WinnerPlayer winnerPlayer, TeenPattiPlayer teenPattiPlayer, float time)
 	{
 		if (teenPattiPlayer != null)
 		{
@@ -1142,10 +1142,10 @@ public class GamePanel : MonoBehaviour
 			GameObject chipObject = Instantiate(PrefabManager.Instance.BetChips, transformTablePotAmount, false);
 
 			chipObject.transform.localPosition = Vector3.zero;
-			chipObject.GetComponentInChildren<Text>().text = WinnerPlayer.winingChips.ToString();
+			chipObject.GetComponentInChildren<Text>().text = winnerPlayer.winingChips.ToString();
 			chipObject.transform.SetParent(teenPattiPlayer.txtPlayerChips.transform, true);
 
-			Singleton<Utility>.Instance.MoveObject(chipObject.transform, targetPositionCoordinates: teenPattiPlayer.txtPlayerChips.transform.position, time: time);
+			Utility.Instance.MoveObject(chipObject.transform, targetPositionCoordinates: teenPattiPlayer.txtPlayerChips.transform.position, time: time);
 
 			Destroy(chipObject, time + Constants.AnimationTiming.SafeTime);
 		}
@@ -1153,12 +1153,12 @@ public class GamePanel : MonoBehaviour
 		yield return new WaitForSeconds(time);
 
 		// The chip count is updated after the chip lands.
-		teenPattiPlayer.PlayerChips = WinnerPlayer.playerChips;
+		teenPattiPlayer.PlayerChips = winnerPlayer.playerChips;
 	}
 
 	private IEnumerator PlayerToPlayerGiftTransfer (GameObject giftGameObject, Vector3 senderPlayerGiftPosition, Vector3 receiverPlayerGiftPosition, float time)
 	{
-		Singleton<Utility>.Instance.MoveObject(giftGameObject.transform, senderPlayerGiftPosition, receiverPlayerGiftPosition, time);
+		Utility.Instance.MoveObject(giftGameObject.transform, senderPlayerGiftPosition, receiverPlayerGiftPosition, time);
 
 		Destroy(giftGameObject, time + Constants.AnimationTiming.SafeTime);
 
@@ -1183,7 +1183,7 @@ public class GamePanel : MonoBehaviour
 				txtPotAmount.transform.parent.gameObject.SetActive(true);
 				txtPotAmount.text = _potAmount.ToString();
 
-				Singleton<Utility>.Instance.ForceUpdateCanvasHorizontal(txtPotAmount.transform.parent.GetComponent<ContentSizeFitter>());
+				Utility.Instance.ForceUpdateCanvasHorizontal(txtPotAmount.transform.parent.GetComponent<ContentSizeFitter>());
 			}
 			else
 			{
