@@ -283,7 +283,7 @@ public class APIManager : MonoBehaviour
         body.put("roomId", TableManager.Instance.RoomId);
         body.put("hasRaised", false);
 
-        print("PlayerActionPack  : " + body.toString());
+        print("PlayerActionSideShow  : " + body.toString());
         teepPattiSocket.Emit("PlayerAction", action, Json.Decode(body.toString()));
     }
 
@@ -296,7 +296,7 @@ public class APIManager : MonoBehaviour
         body.put("roomId", TableManager.Instance.RoomId);
         body.put("hasRaised", false);
 
-        print("PlayerActionPack  : " + body.toString());
+        print("PlayerActionShow  : " + body.toString());
         teepPattiSocket.Emit("PlayerAction", action, Json.Decode(body.toString()));
     }
 

@@ -35,9 +35,9 @@ public class AvatarSelectionPanel : MonoBehaviour
 
     private void Reset()
     {
-        foreach (var page in avatarList)
+        foreach (var avatar in avatarList)
         {
-            Destroy(page.gameObject);
+            Destroy(avatar.gameObject);
         }
         avatarList.Clear();
     }

@@ -33,18 +33,18 @@ public class DealerSelectionPanel : MonoBehaviour
     #region HELPER FUNCTION
 
     /// <summary>
-    /// One row per sprite in UIManager's dealer list, passing each index and an offset that rises
-    /// by 100, e.g. the third row gets 200.
+    /// One row per sprite in UIManager's dealer list, passing each index and a price that rises by
+    /// 100 from a free first row, e.g. the third row costs 200.
     /// </summary>
     private void GenerateDealers()
     {
-        int spacing = 0;
+        int price = 0;
         for (int i = 0; i < UIManager.Instance.spriteDealerList.Count; i++)
         {
-            DealerRowObject playerPanel = Instantiate(prefabDealerPanel, transformDealerContainer).GetComponent<DealerRowObject>();
-            playerPanel.SetData(i, spacing);
-            dealerList.Add(playerPanel);
-            spacing = spacing + 100;
+            DealerRowObject dealerRow = Instantiate(prefabDealerPanel, transformDealerContainer).GetComponent<DealerRowObject>();
+            dealerRow.SetData(i, price);
+            dealerList.Add(dealerRow);
+            price = price + 100;
         }
     }
 

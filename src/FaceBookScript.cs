@@ -54,10 +54,10 @@ public class FaceBookScript : MonoBehaviour
             {
                 // RawResult is parsed with MiniJSON; a missing "id" or "name" key throws here and
                 // the loader stays on screen.
-                var jsonString = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
+                var profile = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
 
-                fbAppId = jsonString["id"].ToString();
-                fbName = jsonString["name"].ToString();
+                fbAppId = profile["id"].ToString();
+                fbName = profile["name"].ToString();
 
                 print("your id is: " + fbAppId);
                 print("your name is: " + fbName);

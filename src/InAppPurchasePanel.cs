@@ -10,13 +10,13 @@ public class InAppPurchasePanel : MonoBehaviour
             UIManager.Instance.HideLoader();
 
             JSONArray jsonArray = new JSONArray(packet.ToString());
-            EventResponse<InAppPurchaseResponse> chaalEventResponse = JsonUtility.FromJson<EventResponse<InAppPurchaseResponse>>(jsonArray.getString(jsonArray.length() - 1));
-            if (chaalEventResponse.status == "success") {
-                UserManager.Instance.Chips = chaalEventResponse.result.chips;
-                UIManager.Instance.DisplayMessagePanel(chaalEventResponse.message);
+            EventResponse<InAppPurchaseResponse> inAppPurchaseResponse = JsonUtility.FromJson<EventResponse<InAppPurchaseResponse>>(jsonArray.getString(jsonArray.length() - 1));
+            if (inAppPurchaseResponse.status == "success") {
+                UserManager.Instance.Chips = inAppPurchaseResponse.result.chips;
+                UIManager.Instance.DisplayMessagePanel(inAppPurchaseResponse.message);
             }
             else {
-                UIManager.Instance.DisplayMessagePanel(chaalEventResponse.message);
+                UIManager.Instance.DisplayMessagePanel(inAppPurchaseResponse.message);
             }
         });
     }

@@ -41,10 +41,8 @@ public class LoginPanel : MonoBehaviour
         MyExtension.Open(UIManager.Instance.registerPanel);
     }
 
-    public void OnManualoginButtonTap(string uName, string pwd) {
+    public void OnManualoginButtonTap(string username, string password) {
         UIManager.Instance.DisplayLoader(Constants.Message.PleaseWait);
-        string username = uName;
-        string password = pwd;
         APIManager.Instance.LoginPlayer(username, password, (Socket socket, Packet packet, object[] args) =>{
             UIManager.Instance.HideLoader();
 

@@ -64,8 +64,7 @@ public static class MyExtension
 
 	public static string ConvertToCommaSeparatedValue(this long value)
 	{
-		string a = value.ToString("#,##0");
-		return a;
+		return value.ToString("#,##0");
 	}
 	/// <summary>
 	/// Puts one space between characters, e.g. "123" gives "1 2 3", with none at the end.

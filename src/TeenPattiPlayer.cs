@@ -99,8 +99,7 @@ public class TeenPattiPlayer : MonoBehaviour
 
     public void MoveCardObject(Image imgOriginalCard, Transform obj, Vector3 toPos, float time)
     {
-        Vector3 formPos = obj.position;
-        StartCoroutine(MoveCardObjectSmoothly(imgOriginalCard, obj, formPos, toPos, time));
+        StartCoroutine(MoveCardObjectSmoothly(imgOriginalCard, obj, obj.position, toPos, time));
     }
 
     public void ResetCardBackImage()
@@ -422,7 +421,7 @@ public class TeenPattiPlayer : MonoBehaviour
             else
             {
                 transform.parent.transform.localScale = Vector3.one;
-                transformOpenCardContainer.transform.parent.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                transformOpenCardContainer.transform.parent.transform.localScale = Vector3.one;
             }
         }
     }
