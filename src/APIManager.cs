@@ -83,7 +83,7 @@ public class APIManager : MonoBehaviour
 
 
         print("RegisterPlayer  : " + username);
-        defaultSocket.Emit("RegisterPlayer", action, Json.Decode(body.toString()));
+        defaultSocket.Emit(Constants.Events.RegisterPlayer, action, Json.Decode(body.toString()));
     }
 
 
@@ -101,7 +101,7 @@ public class APIManager : MonoBehaviour
 
 
         print("LoginPlayer  : " + username);
-        defaultSocket.Emit("LoginPlayer", action, Json.Decode(body.toString()));
+        defaultSocket.Emit(Constants.Events.LoginPlayer, action, Json.Decode(body.toString()));
     }
 
     public void LoginPlayerFacebook(string name, string appId, SocketIOAckCallback action)
@@ -117,7 +117,7 @@ public class APIManager : MonoBehaviour
         body.put("longitude", UserManager.Instance.Longitude);
 
         print("LoginPlayer[Facebook]  : " + body.toString());
-        defaultSocket.Emit("LoginPlayer", action, Json.Decode(body.toString()));
+        defaultSocket.Emit(Constants.Events.LoginPlayer, action, Json.Decode(body.toString()));
     }
 
     public void LoginGuest(string name, int profilePicId, SocketIOAckCallback action)
@@ -133,7 +133,7 @@ public class APIManager : MonoBehaviour
         body.put("longitude", UserManager.Instance.Longitude);
 
         print("LoginGuest  : " + body.toString());
-        defaultSocket.Emit("LoginGuest", action, Json.Decode(body.toString()));
+        defaultSocket.Emit(Constants.Events.LoginGuest, action, Json.Decode(body.toString()));
     }
 
     public void LoginGuestCheck(SocketIOAckCallback action)
@@ -147,7 +147,7 @@ public class APIManager : MonoBehaviour
         body.put("longitude", UserManager.Instance.Longitude);
 
         print("LoginGuestCheck  : " + body.toString());
-        defaultSocket.Emit("LoginGuest", action, Json.Decode(body.toString()));
+        defaultSocket.Emit(Constants.Events.LoginGuest, action, Json.Decode(body.toString()));
     }
 
     public void LogOut(SocketIOAckCallback action)
@@ -156,7 +156,7 @@ public class APIManager : MonoBehaviour
         body.put("playerId", UserManager.Instance.PlayerId);
         
         print("LogOut  : " + body.toString());
-        defaultSocket.Emit("LogOut", action, Json.Decode(body.toString()));
+        defaultSocket.Emit(Constants.Events.LogOut, action, Json.Decode(body.toString()));
     }
 
     public void UpdateProfile(int profilePicId, SocketIOAckCallback action)
@@ -166,7 +166,7 @@ public class APIManager : MonoBehaviour
         body.put("profilePic", profilePicId);
         
         print("UpdateProfile  : " + body.toString());
-        defaultSocket.Emit("UpdateProfile", action, Json.Decode(body.toString()));
+        defaultSocket.Emit(Constants.Events.UpdateProfile, action, Json.Decode(body.toString()));
     }
 
     public void CashRequest(int cash, string type, SocketIOAckCallback action)
@@ -177,7 +177,7 @@ public class APIManager : MonoBehaviour
         body.put("type", type);
 
         print("CashRequest  : " + body.toString());
-        defaultSocket.Emit("CashRequest", action, Json.Decode(body.toString()));
+        defaultSocket.Emit(Constants.Events.CashRequest, action, Json.Decode(body.toString()));
     }
 
     public void JoinRoom(SocketIOAckCallback action)
@@ -188,7 +188,7 @@ public class APIManager : MonoBehaviour
         body.put("isCashPlayer", UserManager.Instance.IsCashPlayer);
 
         print("JoinRoom  : " + body.toString());
-        teepPattiSocket.Emit("JoinRoom", action, Json.Decode(body.toString()));
+        teepPattiSocket.Emit(Constants.Events.JoinRoom, action, Json.Decode(body.toString()));
     }
 
     public void JoinCashGameRoom(int bootAmount, SocketIOAckCallback action)
@@ -199,7 +199,7 @@ public class APIManager : MonoBehaviour
         body.put("isCashPlayer", UserManager.Instance.IsCashPlayer);
 
         print("JoinRoom  : " + body.toString());
-        teepPattiSocket.Emit("JoinRoom", action, Json.Decode(body.toString()));
+        teepPattiSocket.Emit(Constants.Events.JoinRoom, action, Json.Decode(body.toString()));
     }
 
     public void GetTableList(SocketIOAckCallback action)
@@ -208,7 +208,7 @@ public class APIManager : MonoBehaviour
         body.put("playerId", UserManager.Instance.PlayerId);
 
         print("GetTableList  : " + body.toString());
-        defaultSocket.Emit("GetTableList", action, Json.Decode(body.toString()));
+        defaultSocket.Emit(Constants.Events.GetTableList, action, Json.Decode(body.toString()));
     }
 
     public void ResubscribeRoom(SocketIOAckCallback action)
@@ -218,7 +218,7 @@ public class APIManager : MonoBehaviour
         body.put("roomId", TableManager.Instance.RoomId);
 
         print("ResubscribeRoom  : " + body.toString());
-        teepPattiSocket.Emit("ResubscribeRoom", action, Json.Decode(body.toString()));
+        teepPattiSocket.Emit(Constants.Events.ResubscribeRoom, action, Json.Decode(body.toString()));
     }
     public void LeaveTable(SocketIOAckCallback action)
     {
@@ -227,7 +227,7 @@ public class APIManager : MonoBehaviour
         body.put("roomId", TableManager.Instance.RoomId);
 
         print("LeaveTable  : " + body.toString());
-        teepPattiSocket.Emit("LeaveTable", action, Json.Decode(body.toString()));
+        teepPattiSocket.Emit(Constants.Events.LeaveTable, action, Json.Decode(body.toString()));
     }
     public void StandUp(SocketIOAckCallback action)
     {
@@ -236,7 +236,7 @@ public class APIManager : MonoBehaviour
         body.put("roomId", TableManager.Instance.RoomId);
 
         print("StandUp  : " + body.toString());
-        teepPattiSocket.Emit("StandUp", action, Json.Decode(body.toString()));
+        teepPattiSocket.Emit(Constants.Events.StandUp, action, Json.Decode(body.toString()));
     }
 
     public void SeeCard(SocketIOAckCallback action)
@@ -246,7 +246,7 @@ public class APIManager : MonoBehaviour
         body.put("roomId", TableManager.Instance.RoomId);
 
         print("SeeCard  : " + body.toString());
-        teepPattiSocket.Emit("SeeCard", action, Json.Decode(body.toString()));
+        teepPattiSocket.Emit(Constants.Events.SeeCard, action, Json.Decode(body.toString()));
     }
 
     public void PlayerActionChaal(long chaalAmount, bool isRaised, SocketIOAckCallback action)
@@ -259,7 +259,7 @@ public class APIManager : MonoBehaviour
         body.put("hasRaised", isRaised);
 
         print("PlayerAction  : " + body.toString());
-        teepPattiSocket.Emit("PlayerAction", action, Json.Decode(body.toString()));
+        teepPattiSocket.Emit(Constants.Events.PlayerAction, action, Json.Decode(body.toString()));
     }
 
     public void PlayerActionPack(SocketIOAckCallback action)
@@ -271,7 +271,7 @@ public class APIManager : MonoBehaviour
         body.put("hasRaised", false);
 
         print("PlayerActionPack  : " + body.toString());
-        teepPattiSocket.Emit("PlayerAction", action, Json.Decode(body.toString()));
+        teepPattiSocket.Emit(Constants.Events.PlayerAction, action, Json.Decode(body.toString()));
     }
 
     public void PlayerActionSideShow(long sideShowAmount, SocketIOAckCallback action)
@@ -284,7 +284,7 @@ public class APIManager : MonoBehaviour
         body.put("hasRaised", false);
 
         print("PlayerActionSideShow  : " + body.toString());
-        teepPattiSocket.Emit("PlayerAction", action, Json.Decode(body.toString()));
+        teepPattiSocket.Emit(Constants.Events.PlayerAction, action, Json.Decode(body.toString()));
     }
 
     public void PlayerActionShow(long showAmount, SocketIOAckCallback action)
@@ -297,7 +297,7 @@ public class APIManager : MonoBehaviour
         body.put("hasRaised", false);
 
         print("PlayerActionShow  : " + body.toString());
-        teepPattiSocket.Emit("PlayerAction", action, Json.Decode(body.toString()));
+        teepPattiSocket.Emit(Constants.Events.PlayerAction, action, Json.Decode(body.toString()));
     }
 
     public void SideShowResponse(string toPlayerId, string formPlayerId, bool response, SocketIOAckCallback action)
@@ -309,7 +309,7 @@ public class APIManager : MonoBehaviour
         body.put("roomId", TableManager.Instance.RoomId);
 
         print("SideShowResponse  : " + body.toString());
-        teepPattiSocket.Emit("SideShowResponce", action, Json.Decode(body.toString()));
+        teepPattiSocket.Emit(Constants.Events.SideShowResponse, action, Json.Decode(body.toString()));
     }
 
     public void TipToDealer(SocketIOAckCallback action)
@@ -319,7 +319,7 @@ public class APIManager : MonoBehaviour
         body.put("roomId", TableManager.Instance.RoomId);
 
         print("TipToDealer  : " + body.toString());
-        teepPattiSocket.Emit("TipToDealer", action, Json.Decode(body.toString()));
+        teepPattiSocket.Emit(Constants.Events.TipToDealer, action, Json.Decode(body.toString()));
     }
 
     public void PlayerProfile(SocketIOAckCallback action)
@@ -328,7 +328,7 @@ public class APIManager : MonoBehaviour
         body.put("playerId", UserManager.Instance.PlayerId);
 
         print("PlayerProfile  : " + body.toString());
-        defaultSocket.Emit("PlayerProfile", action, Json.Decode(body.toString()));
+        defaultSocket.Emit(Constants.Events.PlayerProfile, action, Json.Decode(body.toString()));
     }
 
 
@@ -339,7 +339,7 @@ public class APIManager : MonoBehaviour
         body.put("chips", chipsQuantity);
         
         print("InAppPurchase  : " + body.toString());
-        defaultSocket.Emit("InAppPurchase", action, Json.Decode(body.toString()));
+        defaultSocket.Emit(Constants.Events.InAppPurchase, action, Json.Decode(body.toString()));
     }
 
 
@@ -352,7 +352,7 @@ public class APIManager : MonoBehaviour
         body.put("dealerPic", dealerId);
         
         print("ChangeDealer  : " + body.toString());
-        teepPattiSocket.Emit("ChangeDealer", action, Json.Decode(body.toString()));
+        teepPattiSocket.Emit(Constants.Events.ChangeDealer, action, Json.Decode(body.toString()));
     }
 
     public void GiftSend(string toPlayerId, float giftAmount, int giftId, SocketIOAckCallback action)
@@ -365,7 +365,7 @@ public class APIManager : MonoBehaviour
         body.put("toPlayerId", toPlayerId);
         
         print("GiftSend  : " + body.toString());
-        teepPattiSocket.Emit("GiftSend", action, Json.Decode(body.toString()));
+        teepPattiSocket.Emit(Constants.Events.GiftSend, action, Json.Decode(body.toString()));
     }
 
 
@@ -414,8 +414,8 @@ public class APIManager : MonoBehaviour
 
         #region Default Socket
 
-        socketManager.Socket.On("connect", OnConnect);
-        socketManager.Socket.On("disconnect", OnDisconnect);
+        socketManager.Socket.On(Constants.Events.Connect, OnConnect);
+        socketManager.Socket.On(Constants.Events.Disconnect, OnDisconnect);
 
         #endregion
     }

@@ -44,7 +44,7 @@ public class AvatarRowObject : MonoBehaviour
                                                                     JSONArray jsonArray = new JSONArray(packet.ToString());
                                                                     var responseData = JsonUtility.FromJson<EventResponse>(jsonArray.getString(jsonArray.length() - 1));
 
-                                                                    if (responseData.status == "success")
+                                                                    if (responseData.status == Constants.Status.Success)
                                                                     {
                                                                         // The local profile picture changes only after the
                                                                         // server reports success.

@@ -127,7 +127,7 @@ public class BetPanel : MonoBehaviour
             // The reply is read from the last element of the packet array, which is expected to be
             // the acknowledgement JSON.
             EventResponse response = JsonUtility.FromJson<EventResponse>(data.getString(data.length() - 1));
-            if (response.status == "success")
+            if (response.status == Constants.Status.Success)
             {
                 // Only a successful reply closes the panel; any other status re-enables the
                 // buttons so the player can try again.
@@ -151,7 +151,7 @@ public class BetPanel : MonoBehaviour
         {
             JSONArray data = new JSONArray(packet.ToString());
             EventResponse response = JsonUtility.FromJson<EventResponse>(data.getString(data.length() - 1));
-            if (response.status == "success")
+            if (response.status == Constants.Status.Success)
             {
                 this.Close();
             }
@@ -172,7 +172,7 @@ public class BetPanel : MonoBehaviour
         {
             JSONArray data = new JSONArray(packet.ToString());
             EventResponse response = JsonUtility.FromJson<EventResponse>(data.getString(data.length() - 1));
-            if (response.status == "success")
+            if (response.status == Constants.Status.Success)
             {
                 this.Close();
             }
@@ -193,7 +193,7 @@ public class BetPanel : MonoBehaviour
         {
             JSONArray data = new JSONArray(packet.ToString());
             EventResponse response = JsonUtility.FromJson<EventResponse>(data.getString(data.length() - 1));
-            if (response.status == "success")
+            if (response.status == Constants.Status.Success)
             {
                 this.Close();
             }
@@ -215,7 +215,7 @@ public class BetPanel : MonoBehaviour
         {
             JSONArray data = new JSONArray(packet.ToString());
             EventResponse response = JsonUtility.FromJson<EventResponse>(data.getString(data.length() - 1));
-            if (response.status == "success")
+            if (response.status == Constants.Status.Success)
             {
                 this.Close();
             }

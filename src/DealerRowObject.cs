@@ -44,7 +44,7 @@ public class DealerRowObject : MonoBehaviour
                                                                     var responseData = JsonUtility.FromJson<EventResponse>(jsonArray.getString(jsonArray.length() - 1));
 
                                                                     // Success triggers nothing here.
-                                                                    if (responseData.status == "success")
+                                                                    if (responseData.status == Constants.Status.Success)
                                                                     {
                                                                     }
                                                                     else

@@ -145,7 +145,7 @@ public class GamePanel : MonoBehaviour
 			JSONArray jsonArray = new JSONArray(packet.ToString());
 			EventResponse eventResponse = JsonUtility.FromJson<EventResponse>(jsonArray.getString(jsonArray.length() - 1));
 
-			if (eventResponse.status == "success")
+			if (eventResponse.status == Constants.Status.Success)
 			{
 				MyExtension.Close(this);
 				MyExtension.Open(UIManager.Instance.lobbyPanel);
@@ -181,7 +181,7 @@ public class GamePanel : MonoBehaviour
 			JSONArray jsonArray = new JSONArray(packet.ToString());
 			EventResponse<SeeCardEventResponse> eventResponse = JsonUtility.FromJson<EventResponse<SeeCardEventResponse>>(jsonArray.getString(jsonArray.length() - 1));
 
-			if (eventResponse.status == "success")
+			if (eventResponse.status == Constants.Status.Success)
 			{
 				TeenPattiPlayer receiverTeenPattiPlayer = GetTeenPattiPlayerObject(eventResponse.result.playerId);
 
@@ -206,7 +206,7 @@ public class GamePanel : MonoBehaviour
 			JSONArray jsonArray = new JSONArray(packet.ToString());
 			EventResponse eventResponse = JsonUtility.FromJson<EventResponse>(jsonArray.getString(jsonArray.length() - 1));
 
-			if (eventResponse.status == "success")
+			if (eventResponse.status == Constants.Status.Success)
 			{
 				// The bubble is hidden before DealerMessage shows it again, so a repeated tip
 				// re-enables it even when it is already visible.
@@ -266,58 +266,58 @@ public class GamePanel : MonoBehaviour
 
 	private void EnableBroadcasts()
 	{
-		APIManager.Instance.teepPattiSocket.On("OnPlayerInfoList", OnPlayerInfoListReceived);
-		APIManager.Instance.teepPattiSocket.On("OnCurrentGameData", OnCurrentGameDataReceived);
-		APIManager.Instance.teepPattiSocket.On("OnGameStartWait", OnGameStartWaitReceived);
-		APIManager.Instance.teepPattiSocket.On("OnGameStarted", OnGameStartedReceived);
-		APIManager.Instance.teepPattiSocket.On("OnBootAmountCollect", OnBootAmountCollectReceived);
-		APIManager.Instance.teepPattiSocket.On("OnPlayerDeck", OnPlayerDeckReceived);
-		APIManager.Instance.teepPattiSocket.On("OnTurnPlayer", OnTurnPlayerReceived);
-		APIManager.Instance.teepPattiSocket.On("OnCardSeen", OnCardSeenReceived);
-		APIManager.Instance.teepPattiSocket.On("OnPlayerLeft", OnPlayerLeftReceived);
-		APIManager.Instance.teepPattiSocket.On("OnGameReset", OnGameResetReceived);
-		APIManager.Instance.teepPattiSocket.On("OnPlayerAction", OnPlayerActionReceived);
-		APIManager.Instance.teepPattiSocket.On("OnGameFinished", OnGameFinishedReceived);
-		APIManager.Instance.teepPattiSocket.On("OnSideShowRequest", OnSideShowRequestReceived);
-		APIManager.Instance.teepPattiSocket.On("OnTipToDealer", OnTipToDealerReceived);
-		APIManager.Instance.teepPattiSocket.On("OnRevertChips", OnRevertChipsReceived);
-		APIManager.Instance.teepPattiSocket.On("OnOpenOpponentCards", OnOpenOpponentCardsReceived);
-		APIManager.Instance.teepPattiSocket.On("OnSideShowPlayerPack", OnSideShowPlayerPackReceived);
-		APIManager.Instance.teepPattiSocket.On("OnSideShowWinnerCards", OnSideShowWinnerCardsReceived);
-		APIManager.Instance.teepPattiSocket.On("OnPotLimitReached", OnPotLimitReachedReceived);
-		APIManager.Instance.teepPattiSocket.On("OnAllCardSeen", OnAllCardSeenReceived);
-		APIManager.Instance.teepPattiSocket.On("OnSideShowActionNotification", OnSideShowActionNotificationReceived);
-		APIManager.Instance.teepPattiSocket.On("OnSideShowWinner", OnSideShowWinnerReceived);
-		APIManager.Instance.teepPattiSocket.On("OnChangeDealer", OnChangeDealer);
-		APIManager.Instance.teepPattiSocket.On("OnGiftSend", OnGiftSend);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnPlayerInfoList, OnPlayerInfoListReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnCurrentGameData, OnCurrentGameDataReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnGameStartWait, OnGameStartWaitReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnGameStarted, OnGameStartedReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnBootAmountCollect, OnBootAmountCollectReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnPlayerDeck, OnPlayerDeckReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnTurnPlayer, OnTurnPlayerReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnCardSeen, OnCardSeenReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnPlayerLeft, OnPlayerLeftReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnGameReset, OnGameResetReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnPlayerAction, OnPlayerActionReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnGameFinished, OnGameFinishedReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnSideShowRequest, OnSideShowRequestReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnTipToDealer, OnTipToDealerReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnRevertChips, OnRevertChipsReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnOpenOpponentCards, OnOpenOpponentCardsReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnSideShowPlayerPack, OnSideShowPlayerPackReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnSideShowWinnerCards, OnSideShowWinnerCardsReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnPotLimitReached, OnPotLimitReachedReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnAllCardSeen, OnAllCardSeenReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnSideShowActionNotification, OnSideShowActionNotificationReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnSideShowWinner, OnSideShowWinnerReceived);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnChangeDealer, OnChangeDealer);
+		APIManager.Instance.teepPattiSocket.On(Constants.Events.OnGiftSend, OnGiftSend);
 	}
 
 	private void DisableBroadcasts()
 	{
-		APIManager.Instance.teepPattiSocket.Off("OnPlayerInfoList", OnPlayerInfoListReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnCurrentGameData", OnCurrentGameDataReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnGameStartWait", OnGameStartWaitReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnGameStarted", OnGameStartedReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnBootAmountCollect", OnBootAmountCollectReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnPlayerDeck", OnPlayerDeckReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnTurnPlayer", OnTurnPlayerReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnCardSeen", OnCardSeenReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnPlayerLeft", OnPlayerLeftReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnGameReset", OnGameResetReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnPlayerAction", OnPlayerActionReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnGameFinished", OnGameFinishedReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnSideShowRequest", OnSideShowRequestReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnTipToDealer", OnTipToDealerReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnRevertChips", OnRevertChipsReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnOpenOpponentCards", OnOpenOpponentCardsReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnSideShowPlayerPack", OnSideShowPlayerPackReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnSideShowWinnerCards", OnSideShowWinnerCardsReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnPotLimitReached", OnPotLimitReachedReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnAllCardSeen", OnAllCardSeenReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnSideShowActionNotification", OnSideShowActionNotificationReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnSideShowWinner", OnSideShowWinnerReceived);
-		APIManager.Instance.teepPattiSocket.Off("OnChangeDealer", OnChangeDealer);
-		APIManager.Instance.teepPattiSocket.Off("OnGiftSend", OnGiftSend);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnPlayerInfoList, OnPlayerInfoListReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnCurrentGameData, OnCurrentGameDataReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnGameStartWait, OnGameStartWaitReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnGameStarted, OnGameStartedReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnBootAmountCollect, OnBootAmountCollectReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnPlayerDeck, OnPlayerDeckReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnTurnPlayer, OnTurnPlayerReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnCardSeen, OnCardSeenReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnPlayerLeft, OnPlayerLeftReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnGameReset, OnGameResetReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnPlayerAction, OnPlayerActionReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnGameFinished, OnGameFinishedReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnSideShowRequest, OnSideShowRequestReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnTipToDealer, OnTipToDealerReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnRevertChips, OnRevertChipsReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnOpenOpponentCards, OnOpenOpponentCardsReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnSideShowPlayerPack, OnSideShowPlayerPackReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnSideShowWinnerCards, OnSideShowWinnerCardsReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnPotLimitReached, OnPotLimitReachedReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnAllCardSeen, OnAllCardSeenReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnSideShowActionNotification, OnSideShowActionNotificationReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnSideShowWinner, OnSideShowWinnerReceived);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnChangeDealer, OnChangeDealer);
+		APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnGiftSend, OnGiftSend);
 	}
 
 	/// <summary>

@@ -37,7 +37,7 @@ public class GameTypePanelRowObject : MonoBehaviour
                                                  JSONArray jsonArray = new JSONArray(packet.ToString());
                                                  var responseData = JsonUtility.FromJson<EventResponse<JoinRoomResponse>>(jsonArray.getString(jsonArray.length() - 1));
 
-                                                 if (responseData.status == "success")
+                                                 if (responseData.status == Constants.Status.Success)
                                                  {
                                                      // The table limits and dealer are taken from the
                                                      // join reply, not from the listed row data.

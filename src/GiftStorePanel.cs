@@ -32,7 +32,7 @@ public class GiftStorePanel : MonoBehaviour
             print("SendGift Response:" + packet.ToString());
             JSONArray jsonArray = new JSONArray(packet.ToString());
             EventResponse eventResponse = JsonUtility.FromJson<EventResponse>(jsonArray.getString(jsonArray.length() - 1));
-            if (eventResponse.status == "success") {
+            if (eventResponse.status == Constants.Status.Success) {
                 
             }
             else {

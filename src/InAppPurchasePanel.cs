@@ -11,7 +11,7 @@ public class InAppPurchasePanel : MonoBehaviour
 
             JSONArray jsonArray = new JSONArray(packet.ToString());
             EventResponse<InAppPurchaseResponse> inAppPurchaseResponse = JsonUtility.FromJson<EventResponse<InAppPurchaseResponse>>(jsonArray.getString(jsonArray.length() - 1));
-            if (inAppPurchaseResponse.status == "success") {
+            if (inAppPurchaseResponse.status == Constants.Status.Success) {
                 UserManager.Instance.Chips = inAppPurchaseResponse.result.chips;
                 UIManager.Instance.DisplayMessagePanel(inAppPurchaseResponse.message);
             }

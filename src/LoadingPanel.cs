@@ -16,7 +16,7 @@ public class LoadingPanel : MonoBehaviour
     }
 
     void OnEnable() {
-        StartCoroutine(DisplayTurnTimer(5));
+        StartCoroutine(DisplayLoadingBar(5));
     }
 
     private void CallIpAddressAPI() {
@@ -39,7 +39,7 @@ public class LoadingPanel : MonoBehaviour
         APIManager.Instance.PreCheckAPI((HTTPRequest request, HTTPResponse response) => {
             print("PreCheckAPI: " + response.DataAsText);
             PreCheckAPICallResponse preCheckAPICall = JsonUtility.FromJson<PreCheckAPICallResponse>(response.DataAsText);
-            if (preCheckAPICall.status == "success") {
+            if (preCheckAPICall.status == Constants.Status.Success) {
                 APIPreCheckCallbackBool = true;
             }
             else if (preCheckAPICall.result.type == PreCheckAPITypes.update.ToString()) {
@@ -56,7 +56,7 @@ public class LoadingPanel : MonoBehaviour
         });
     }
 
-    private IEnumerator DisplayTurnTimer(float time)
+    private IEnumerator DisplayLoadingBar(float time)
     {
         float i = 0.0f;
         while (i < 1.0f)

@@ -63,7 +63,7 @@ public class LobbyPanel : MonoBehaviour
             JSONArray jsonArray = new JSONArray(packet.ToString());
             EventResponse<JoinRoomResponse> joinRoomResponse = JsonUtility.FromJson<EventResponse<JoinRoomResponse>>(jsonArray.getString(jsonArray.length() - 1));
 
-            if (joinRoomResponse.status == "success") {
+            if (joinRoomResponse.status == Constants.Status.Success) {
                 TableManager.Instance.RoomId = joinRoomResponse.result.roomId;
                 TableManager.Instance.BootAmount = joinRoomResponse.result.bootAmount;
                 TableManager.Instance.ChaalLimit = joinRoomResponse.result.chaalLimit;
@@ -151,7 +151,7 @@ public class LobbyPanel : MonoBehaviour
         JSONArray jsonArray = new JSONArray(packet.ToString());
         EventResponse<PlayerProfileResponse> playerProfileResponse = JsonUtility.FromJson<EventResponse<PlayerProfileResponse>>(jsonArray.getString(jsonArray.length() - 1));
 
-        if (playerProfileResponse.status == "success") {
+        if (playerProfileResponse.status == Constants.Status.Success) {
             UserManager.Instance.Username = playerProfileResponse.result.username;
             UserManager.Instance.Chips = playerProfileResponse.result.chips;
             UserManager.Instance.Cash = playerProfileResponse.result.cash;

@@ -50,7 +50,7 @@ public class LoginPanel : MonoBehaviour
 
             JSONArray jsonArray = new JSONArray(packet.ToString());
             EventResponse<LoginResponse> loginResponse = JsonUtility.FromJson<EventResponse<LoginResponse>>(jsonArray.getString(jsonArray.length() - 1));
-            if (loginResponse.status == "success") {
+            if (loginResponse.status == Constants.Status.Success) {
                 UserManager.Instance.PlayerId = loginResponse.result.playerId;
                 UserManager.Instance.Username = loginResponse.result.username;
                 UserManager.Instance.Name = loginResponse.result.name;
@@ -84,7 +84,7 @@ public class LoginPanel : MonoBehaviour
 
             JSONArray jsonArray = new JSONArray(packet.ToString());
             EventResponse<LoginResponse> loginResponse = JsonUtility.FromJson<EventResponse<LoginResponse>>(jsonArray.getString(jsonArray.length() - 1));
-            if (loginResponse.status == "success") {
+            if (loginResponse.status == Constants.Status.Success) {
                 UserManager.Instance.PlayerId = loginResponse.result.playerId;
                 UserManager.Instance.Username = loginResponse.result.username;
                 UserManager.Instance.Name = loginResponse.result.name;
@@ -116,7 +116,7 @@ public class LoginPanel : MonoBehaviour
 
             JSONArray jsonArray = new JSONArray(packet.ToString());
             EventResponse<LoginResponse> loginResponse = JsonUtility.FromJson<EventResponse<LoginResponse>>(jsonArray.getString(jsonArray.length() - 1));
-            if (loginResponse.status == "success")
+            if (loginResponse.status == Constants.Status.Success)
             {
                 UserManager.Instance.PlayerId = loginResponse.result.playerId;
                 UserManager.Instance.Username = loginResponse.result.username;

@@ -33,7 +33,7 @@ public class ManualLoginPanel : MonoBehaviour
             
             JSONArray jsonArray = new JSONArray(packet.ToString());
             EventResponse<LoginResponse> loginResponse = JsonUtility.FromJson<EventResponse<LoginResponse>>(jsonArray.getString(jsonArray.length() - 1));
-            if (loginResponse.status == "success") {
+            if (loginResponse.status == Constants.Status.Success) {
                 UserManager.Instance.PlayerId = loginResponse.result.playerId;
                 UserManager.Instance.Username = loginResponse.result.username;
                 UserManager.Instance.Name = loginResponse.result.name;

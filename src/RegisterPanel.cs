@@ -64,7 +64,7 @@ public class RegisterPanel : MonoBehaviour
                 // body.
                 var responseData = JsonUtility.FromJson<EventResponse<RegisterResponse>>(jsonArray.getString(jsonArray.length() - 1));
 
-                if(responseData.status == "success")
+                if(responseData.status == Constants.Status.Success)
                 {
                     // The fields are cleared only on success, so a failed attempt keeps the input
                     // for correction.

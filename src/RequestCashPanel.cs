@@ -49,7 +49,7 @@ public class RequestCashPanel : MonoBehaviour
                     JSONArray jsonArray = new JSONArray(packet.ToString());
                     var responseData = JsonUtility.FromJson<EventResponse>(jsonArray.getString(jsonArray.length() - 1));
 
-                    if (responseData.status == "success")
+                    if (responseData.status == Constants.Status.Success)
                     {
                         UIManager.Instance.DisplayMessagePanel(responseData.message);
                         // Only a successful request clears the amount; on failure the value stays

@@ -33,7 +33,7 @@ public class SettingPanel : MonoBehaviour
                 JSONArray jsonArray = new JSONArray(packet.ToString());
                 var responseData = JsonUtility.FromJson<EventResponse>(jsonArray.getString(jsonArray.length() - 1));
 
-                if (responseData.status == "success")
+                if (responseData.status == Constants.Status.Success)
                 {
                     // The Facebook session and flag are cleared only for a Facebook login; the
                     // manual and guest flags are always zeroed.

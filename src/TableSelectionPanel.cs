@@ -64,7 +64,7 @@ public class TableSelectionPanel : MonoBehaviour
                 JSONArray jsonArray = new JSONArray(packet.ToString());
                 var responseData = JsonUtility.FromJson<EventResponse<TableListResponse>>(jsonArray.getString(jsonArray.length() - 1));
 
-                if (responseData.status == "success")
+                if (responseData.status == Constants.Status.Success)
                 {
                     // One row per table in the reply; an empty list leaves the panel blank with no
                     // message.

@@ -269,7 +269,7 @@ public class TeenPattiPlayer : MonoBehaviour
     /// </summary>
     void EnableBroadcasts()
     {
-        APIManager.Instance.teepPattiSocket.On("OnPlayerLeft", OnPlayerLeftReceived);
+        APIManager.Instance.teepPattiSocket.On(Constants.Events.OnPlayerLeft, OnPlayerLeftReceived);
     }
 
     /// <summary>
@@ -277,7 +277,7 @@ public class TeenPattiPlayer : MonoBehaviour
     /// </summary>
     void DisableBroadcasts()
     {
-        APIManager.Instance.teepPattiSocket.Off("OnPlayerLeft", OnPlayerLeftReceived);
+        APIManager.Instance.teepPattiSocket.Off(Constants.Events.OnPlayerLeft, OnPlayerLeftReceived);
     }
 
     /// <summary>
