@@ -71,19 +71,19 @@ public static class MyExtension
 	/// </summary>
 	public static string ConvertToSpaceValue(this string value)
 	{
-		String a = String.Empty;
+		String spacedValue = String.Empty;
 		for (int i = 0; i < value.Length; i++)
 		{
 			if (i == value.Length - 1)
 			{
-				a = a + value.Substring(i, 1);
+				spacedValue = spacedValue + value.Substring(i, 1);
 			}
 			else
 			{
-				a = a + value.Substring(i, 1) + " ";
+				spacedValue = spacedValue + value.Substring(i, 1) + " ";
 			}
 		}
-		return a;
+		return spacedValue;
 	}
 
 	#endregion
